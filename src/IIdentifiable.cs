@@ -1,0 +1,4 @@
+public interface IIdentifiable
+{
+    int ID { get; }
+}

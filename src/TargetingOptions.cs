@@ -1,0 +1,5 @@
+public enum TargetingOptions
+{
+    NoTarget,
+    SpecificTarget
+}

@@ -1,0 +1,5 @@
+public enum VisualStates
+{
+    Transition,
+    Hand
+}
