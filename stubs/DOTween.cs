@@ -178,65 +178,33 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.position;
-                return p => target.position = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.position, v => target.position = v, endValue, DOTween.Lerp);
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return p => target.localPosition = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue, DOTween.Lerp);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.x;
-                return p => target.localPosition.x = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.localPosition.x, x => target.localPosition.x = x, endValue, DOTween.Lerp);
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.z;
-                return p => target.localPosition.z = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.localPosition.z, z => target.localPosition.z = z, endValue, DOTween.Lerp);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration) => target.DOLocalRotate(endValue, duration);
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localEulerAngles;
-                return p => target.localEulerAngles = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, DOTween.Lerp);
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localScale;
-                return p => target.localScale = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.localScale, v => target.localScale = v, endValue, DOTween.Lerp);
 
         public static Tweener DOAnchorMin(this RectTransform target, Vector2 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector2 from = target.anchorMin;
-                return p => target.anchorMin = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.anchorMin, v => target.anchorMin = v, endValue, DOTween.Lerp);
 
         public static Tweener DOAnchorMax(this RectTransform target, Vector2 endValue, float duration) =>
-            new Tweener(target, duration, () =>
-            {
-                Vector2 from = target.anchorMax;
-                return p => target.anchorMax = DOTween.Lerp(from, endValue, p);
-            });
+            To(target, duration, () => target.anchorMax, v => target.anchorMax = v, endValue, DOTween.Lerp);
 
         /// <summary>Finishes the transform's running tweens at once, OnComplete included.</summary>
         public static void DOComplete(this Transform target)
@@ -247,5 +215,13 @@ namespace DG.Tweening
                 tween.MoveTo(tween.Duration);
             }
         }
+
+        /// <summary>A tween of a transform's value, from where it is when the tween starts.</summary>
+        private static Tweener To<T>(Transform target, float duration, Func<T> getter, Action<T> setter, T endValue, Func<T, T, float, T> lerp) =>
+            new Tweener(target, duration, () =>
+            {
+                T from = getter();
+                return p => setter(lerp(from, endValue, p));
+            });
     }
 }
