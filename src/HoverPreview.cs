@@ -126,7 +126,10 @@ public class HoverPreview : MonoBehaviour
         
         CardBackgroundScroll.SetActive(false);
         CardBackgroundScroll2.SetActive(false);
-        _currentlyViewing = null;
+        if (_currentlyViewing == this)
+        {
+            _currentlyViewing = null;
+        }
     }
 
     private static void StopAllPreviews() 

@@ -166,4 +166,16 @@ public class RuleTests
         card.CardEffect = nameof(BarAreaEffect);
         Assert.IsType<BarAreaEffect>(new CardLogic(card).Effect);
     }
+
+    [Fact]
+    public void ACardDrawnDuringAPreviewLeavesItToTheHoveredCard()
+    {
+        Level.Load();
+        Host.Wait(1.3f);
+        Host.Hover(1);
+        Assert.True(Level.Visual.VisualReferences.Bar3PreviewHandle.gameObject.activeSelf);
+        Host.Wait(0.6f);
+        Host.Leave();
+        Assert.False(Level.Visual.VisualReferences.Bar3PreviewHandle.gameObject.activeSelf);
+    }
 }
