@@ -44,7 +44,7 @@ public class JobTests
         Assert.Equal(0.2f, Enemy.Instance.CamShake.Strenght);
         Level.WaitUntil(() => Level.TimeLeft < 1.9f);
         Assert.Equal(0.4f, Enemy.Instance.CamShake.Strenght);
-        Assert.NotEqual(new Vector3(0, 0, -10).ToString(), Enemy.Instance.CamShake.transform.localPosition.ToString());
+        Assert.NotEqual(new Vector3(0, 0, -10), Enemy.Instance.CamShake.transform.localPosition);
         Level.WaitUntil(() => Level.TimeLeft < 0.9f);
         Assert.Equal(0.7f, Enemy.Instance.CamShake.Strenght);
     }
