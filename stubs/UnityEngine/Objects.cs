@@ -357,7 +357,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get; internal set; }
-        public int childCount => Children.Count;
 
         public Vector3 position
         {
@@ -376,8 +375,6 @@ namespace UnityEngine
             get => Quaternion.Euler(localEulerAngles);
             set => localEulerAngles = value.eulerAngles;
         }
-
-        public Transform GetChild(int index) => Children[index];
 
         /// <summary>Keeps the world position.</summary>
         public void SetParent(Transform newParent)
