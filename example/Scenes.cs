@@ -241,15 +241,18 @@ public static class Scenes
         turn.TurnDuration = 15;
         turn.NumberOfSteps = new List<int> { 11, 11, 11 };
         turn.StartIndicatorsStep = handles.ToList();
-        turn.StartSafeAreas = new[] { bar1, bar2, bar3 }.Select(bar => new SliderLimits
-        {
-            BarLimits = bar.Split(' ').Select(range => range.Split('-'))
-                .Select(ends => new Vector2Int(int.Parse(ends[0]), int.Parse(ends[1]))).ToList()
-        }).ToList();
+        turn.StartSafeAreas = new[] { bar1, bar2, bar3 }.Select(SafeRanges).ToList();
         turn.StartAction = startAction ?? new ShowTutorialAtStartAction();
         turn.EndAction = new ChangeDeckAtEndAction { cards = deckChange ?? new List<CardObject>() };
         return turn;
     }
+
+    /// <summary>A bar's safe ranges, written "from-to from-to from-to".</summary>
+    public static SliderLimits SafeRanges(string bar) => new SliderLimits
+    {
+        BarLimits = bar.Split(' ').Select(range => range.Split('-'))
+            .Select(ends => new Vector2Int(int.Parse(ends[0]), int.Parse(ends[1]))).ToList()
+    };
 
     /// <summary>Parents the object before adding its components, so they wake with the scene.</summary>
     private static GameObject Make(string name, Transform parent, params Type[] components)

@@ -14,11 +14,7 @@ public class RuleTests
         Level.Load();
         EnemyTurnObject turn = Enemy.Instance.Turns[0];
         turn.StartIndicatorsStep = handles.ToList();
-        turn.StartSafeAreas = bars.Select(bar => new SliderLimits
-        {
-            BarLimits = bar.Split(' ').Select(range => range.Split('-'))
-                .Select(ends => new Vector2Int(int.Parse(ends[0]), int.Parse(ends[1]))).ToList()
-        }).ToList();
+        turn.StartSafeAreas = bars.Select(Scenes.SafeRanges).ToList();
         EngineLoop.RunFrame(Host.FrameTime);
     }
 
