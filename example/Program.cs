@@ -73,11 +73,19 @@ public static class Host
                 DifficultyManager.Instance.SetExtraSeconds(Number(words[1]));
                 break;
             case "select":
+                if (Dropdown("Dropdown") == null)
+                {
+                    return "no dropdowns on this screen";
+                }
                 Dropdown("Dropdown").value = int.Parse(words[1]);
                 Dropdown("DropdownWithPlaceholder").value = int.Parse(words[2]);
                 break;
             case "tutorial":
                 error = Tutorial(words[1] == "on");
+                if (error != null)
+                {
+                    return error;
+                }
                 break;
             default:
                 return "unknown command: " + words[0];
@@ -171,9 +179,9 @@ public static class Host
     /// <summary>The tutorial panel's buttons: its pitch and volume while open; closing it hides it.</summary>
     public static string Tutorial(bool open)
     {
-        if (Enemy.Instance == null)
+        if (TutorialPanels().Length == 0)
         {
-            return "no tutorial in this scene";
+            return "no tutorial panel on this screen";
         }
         Enemy.Instance.TutorialPitch(open);
         if (!open)
@@ -239,7 +247,7 @@ public static class Host
             screen.Append($" [{n}] {card.GetComponent<CardManager>().DescriptionText.text} ({card.GetComponent<CardLocation>().VisualState}"
                 + (card.GetComponent<HoverPreview>().OverCollider ? ", hovered)" : ")"));
         }
-        screen.AppendLine($" | deck {Player.Instance.PArea.PDeck.CardsInDeck}");
+        screen.AppendLine($" | deck {Player.Instance.CurrentDeck.Cards.Count}");
         AudioSource music = Enemy.Instance.AudioPitch.Aud;
         Object.FindObjectsOfType<LowHealthVignette>()[0].CamVolume.TryGet(out Vignette vignette);
         screen.Append($"music: pitch {music.pitch:0.00} volume {music.volume:0.00} | vignette {vignette.intensity.value:0.00}"
