@@ -73,11 +73,12 @@ public static class Host
                 DifficultyManager.Instance.SetExtraSeconds(Number(words[1]));
                 break;
             case "select":
-                if (Dropdown("Dropdown") == null)
+                TMP_Dropdown dropdown = Dropdown("Dropdown");
+                if (dropdown == null)
                 {
                     return "no dropdowns on this screen";
                 }
-                Dropdown("Dropdown").value = int.Parse(words[1]);
+                dropdown.value = int.Parse(words[1]);
                 Dropdown("DropdownWithPlaceholder").value = int.Parse(words[2]);
                 break;
             case "tutorial":
@@ -179,14 +180,15 @@ public static class Host
     /// <summary>The tutorial panel's buttons: its pitch and volume while open; closing it hides it.</summary>
     public static string Tutorial(bool open)
     {
-        if (TutorialPanels().Length == 0)
+        TextMeshProUGUI[] panels = TutorialPanels();
+        if (panels.Length == 0)
         {
             return "no tutorial panel on this screen";
         }
         Enemy.Instance.TutorialPitch(open);
         if (!open)
         {
-            foreach (TextMeshProUGUI panel in TutorialPanels())
+            foreach (TextMeshProUGUI panel in panels)
             {
                 Object.Destroy(panel.gameObject);
             }
