@@ -54,15 +54,15 @@ public class HandVisual : MonoBehaviour
         // This removes the card only from the list. The GameObject is not destroyed here, and a
         // card not in the list is ignored.
         _cardsInHand.Remove(card);
-        PlaceCardsOnNewSlots();
         UpdateHandOffset();
+        PlaceCardsOnNewSlots();
     }
 
     public void RemoveCardAtIndex(int index)
     {
         _cardsInHand.RemoveAt(index);
-        PlaceCardsOnNewSlots();
         UpdateHandOffset();
+        PlaceCardsOnNewSlots();
     }
 
     public GameObject GetCardAtIndex(int index)

@@ -88,6 +88,18 @@ public class JobTests
         Assert.Equal(4, Enumerable.Range(0, 4).Count(n => Host.CardAt(n).GetComponent<CardLocation>().VisualState == VisualStates.Hand));
         Assert.Equal(2, Player.Instance.CurrentDeck.Cards.Count);
         Assert.Equal(2, Player.Instance.PArea.PDeck.CardsInDeck);
+
+        // The cards left after a removal stay on their slots while the row recentres.
+        HandVisual hand = Player.Instance.PArea.PHand;
+        void AssertCardsOnSlots(int count)
+        {
+            Host.Wait(0.3f);
+            Assert.All(Enumerable.Range(0, count), n => Assert.Equal(hand.Slots.Children[n].position.x, Host.CardAt(n).transform.position.x, 3));
+        }
+        hand.RemoveCard(Host.CardAt(3));
+        AssertCardsOnSlots(3);
+        hand.RemoveCardAtIndex(2);
+        AssertCardsOnSlots(2);
     }
 
     [Fact]
