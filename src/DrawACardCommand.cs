@@ -23,7 +23,7 @@ public class DrawACardCommand : Command
         // The deck counter drops by one per draw. The card is handed over by its CardObject and
         // ID.
         Player.Instance.PArea.PDeck.CardsInDeck--;
-        Player.Instance.PArea.PHand.GivePlayerACard(_cardLogic.CardObject, _cardLogic.ID, true);
+        Player.Instance.PArea.PHand.GivePlayerACard(_cardLogic.CardObject, _cardLogic.ID, _fromDeck);
     }
 
 

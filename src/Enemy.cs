@@ -41,13 +41,14 @@ public class Enemy : MonoBehaviour
         }
         set
         {
+            bool hurt = value < _health;
             _health = value;
             _enemyVisual.HealthVisual.UpdateHealth(_health, MaxHealth);
             if (value <= 0)
             {
                 Defeat();
             }
-            else
+            else if (hurt)
             {
                 Animator.SetTrigger("IsHurt");
             }
@@ -82,8 +83,8 @@ public class Enemy : MonoBehaviour
         // Starts at -1 so the increment in NewTurn lands on the first turn, index 0.
         _turnIndex = -1;
         NewTurn();
-        // Set after NewTurn. The setter also refreshes the health visual, and any positive value
-        // fires the hurt trigger.
+        // Set after NewTurn. The setter also refreshes the health visual, and only a drop in
+        // health fires the hurt trigger.
         Health = MaxHealth;
         Player.Instance.DrawStartHand();
     }

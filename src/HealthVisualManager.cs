@@ -44,13 +44,13 @@ public class HealthVisualManager : MonoBehaviour
             var hearth = Hearts[i];
 
             // Slots beyond maxHealth are hidden instantly without animating. Hearts already
-            // inactive are skipped, so each one dissolves only once.
+            // inactive or dissolving are skipped, so each one dissolves only once.
             if (i > maxHealth - 1)
             {
                 hearth.effectFactor = 1;
                 hearth.gameObject.SetActive(false);
             }
-            else if (hearth.gameObject.activeSelf)
+            else if (hearth.gameObject.activeSelf && hearth.effectFactor == 0)
             {
                 DOTween.To(x=> hearth.effectFactor = x, 0f, 1f, HearthAnimationDuration)
                     .OnComplete(() => hearth.gameObject.SetActive(false));

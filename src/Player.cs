@@ -42,13 +42,14 @@ public class Player : MonoBehaviour, ICharacter, IIdentifiable
         }
         set
         {
+            bool hurt = value < this._health;
             this._health = value;
             this.PArea.HealthVisual.UpdateHealth(this._health, this.MaxHealth);
             if (value <= 0)
             {
                 Die();
             }
-            else
+            else if (hurt)
             {
                 Animator.SetTrigger("IsHurt");
             }

@@ -46,15 +46,15 @@ public class SameDistanceChildren : MonoBehaviour
     {
         var coords = CalculateCoords(Children.Length, ArcRadius, CardWidth, CardHeight, CardSpacing, AngleOffset);
         var basePosition = Children[0].transform.position;
-        // The z step is even between the first and last child. Every slot receives this step value
-        // itself as its z, not base plus i times the step. This needs at least two children.
+        // The z step is even between the first and last child, so slot i sits at base plus i times
+        // the step. This needs at least two children.
         var distanceZ = (Children[Children.Length-1].transform.position.z - basePosition.z) / (Children.Length-1);
 
 
         for (var i = 0; i < Children.Length; i++)
         {
             // The arc is computed in pixel-like units and scaled down by 10 into world units.
-            Children[i].transform.position = new Vector3(coords[i].X * 0.1f, coords[i].Y * 0.1f, distanceZ);
+            Children[i].transform.position = new Vector3(coords[i].X * 0.1f, coords[i].Y * 0.1f, basePosition.z + distanceZ * i);
             Children[i].transform.rotation = Quaternion.Euler(new Vector3(0,0,coords[i].Degree));
         }
     }
