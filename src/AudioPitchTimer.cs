@@ -28,8 +28,8 @@ public class AudioPitchTimer : MonoBehaviour
     {
         if (!_isInBlackHole && !_isInTutorial && !_isGameOver)
         {
-            var valueP = MathHelper.EaseInOutQuad(Enemy.Instance.CurrentTimePercentageAdjusted());
-            Aud.pitch = Mathf.Lerp(StartPitch, EndPitch, valueP);
+            var easedTime = MathHelper.EaseInOutQuad(Enemy.Instance.CurrentTimePercentageAdjusted());
+            Aud.pitch = Mathf.Lerp(StartPitch, EndPitch, easedTime);
         }
     }
 

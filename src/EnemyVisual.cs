@@ -122,9 +122,8 @@ public class EnemyVisual : MonoBehaviour
     
     public void ResetSlidersBetweenTurns()
     {
-        // This local shadows the field; SetupVisuals copies these values into the field, so each
-        // bar becomes 11 steps.
-        List<int> _numberOfSteps = new List<int>() { 11, 11, 11 };
+        // SetupVisuals copies these values into the field, so each bar becomes 11 steps.
+        List<int> numberOfSteps = new List<int>() { 11, 11, 11 };
         // With 11 steps, step 5 maps to 5 / 10 = 0.5, the bar centre.
         List<int> indicatorsSteps = new List<int>() { 5, 5, 5 };
         SliderLimits blackHoleSafeZones = new SliderLimits();
@@ -139,7 +138,7 @@ public class EnemyVisual : MonoBehaviour
         // One instance shared across all three bars, which is fine because it is only read.
         List<SliderLimits> safeAreas = new List<SliderLimits>() { blackHoleSafeZones, blackHoleSafeZones, blackHoleSafeZones };
         
-        SetupVisuals(_numberOfSteps, indicatorsSteps, safeAreas);
+        SetupVisuals(numberOfSteps, indicatorsSteps, safeAreas);
     }
     
     // Modifiers methods

@@ -178,13 +178,10 @@ public class HandVisual : MonoBehaviour
             CardAnimationTime).SetEase(Ease.OutCirc));
         // The draw command reports completion only after the card lands. This holds back the next
         // queued command until then.
-        sequence.OnComplete(() => ChangeLastCardStatusToInHand(card, cardLocation));
+        sequence.OnComplete(() => ChangeCardStatusToInHand(card, cardLocation));
     }
 
-    /// <summary>
-    /// Despite the name, this changes the card that was passed in, not the last card.
-    /// </summary>
-    private void ChangeLastCardStatusToInHand(GameObject card, CardLocation cardLocation)
+    private void ChangeCardStatusToInHand(GameObject card, CardLocation cardLocation)
     {
         cardLocation.VisualState = VisualStates.Hand;
         cardLocation.SetHandSortingOrder();

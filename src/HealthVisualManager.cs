@@ -41,19 +41,19 @@ public class HealthVisualManager : MonoBehaviour
         // If remainingHealth exceeds the heart count, the loop does nothing.
         for (int i = Hearts.Count-1; i > remainingHealth - 1; i--)
         {
-            var hearth = Hearts[i];
+            var heart = Hearts[i];
 
             // Slots beyond maxHealth are hidden instantly without animating. Hearts already
             // inactive or dissolving are skipped, so each one dissolves only once.
             if (i > maxHealth - 1)
             {
-                hearth.effectFactor = 1;
-                hearth.gameObject.SetActive(false);
+                heart.effectFactor = 1;
+                heart.gameObject.SetActive(false);
             }
-            else if (hearth.gameObject.activeSelf && hearth.effectFactor == 0)
+            else if (heart.gameObject.activeSelf && heart.effectFactor == 0)
             {
-                DOTween.To(x=> hearth.effectFactor = x, 0f, 1f, HearthAnimationDuration)
-                    .OnComplete(() => hearth.gameObject.SetActive(false));
+                DOTween.To(x=> heart.effectFactor = x, 0f, 1f, HearthAnimationDuration)
+                    .OnComplete(() => heart.gameObject.SetActive(false));
             }
         }
     }

@@ -1,12 +1,12 @@
 public class PlayASpellCardCommand : Command
 {
     private CardLogic card;
-    private Player p;
+    private Player player;
 
-    public PlayASpellCardCommand(Player p, CardLogic card)
+    public PlayASpellCardCommand(Player player, CardLogic card)
     {
         this.card = card;
-        this.p = p;
+        this.player = player;
     }
 
     public override void StartCommandExecution()

@@ -63,28 +63,28 @@ public class SameDistanceChildren : MonoBehaviour
     {
         // This is the angle in degrees between neighbouring cards. For example, width 128, spacing
         // 0.2 and radius 400 give atan(0.064), about 3.66°.
-        float sagitta = 180 / Mathf.PI * Mathf.Atan(cardWidth * cardSpacing / arcRadius);
+        float angleBetweenCards = 180 / Mathf.PI * Mathf.Atan(cardWidth * cardSpacing / arcRadius);
         // Centres the fan on the compass angle. Card i sits at initialOffset + i × step, so the
         // middle card lands on angleOffset.
-        var initialOffset = (int)angleOffset - 0.5f * sagitta * (numCards - 1);
+        var initialOffset = (int)angleOffset - 0.5f * angleBetweenCards * (numCards - 1);
 
         var coords = new List<CardCoord>();
 
         // Step 1
-        int volumeIndex;
+        int cardIndex;
         var minX = 99999f;
         var minY = 99999f;
         var maxX = -minX;
         var maxY = -minY;
 
         // X, Y, Degree
-        for (volumeIndex = 0; volumeIndex < numCards; volumeIndex++)
+        for (cardIndex = 0; cardIndex < numCards; cardIndex++)
         {
-            var currentAngle = initialOffset + sagitta * volumeIndex;
-            var newPosition = currentAngle * Mathf.Deg2Rad;
+            var currentAngle = initialOffset + angleBetweenCards * cardIndex;
+            var angleInRadians = currentAngle * Mathf.Deg2Rad;
                 
-            var x = cardWidth / 2 + Mathf.Cos(newPosition) * arcRadius;
-            var y = cardHeight / 2 + Mathf.Sin(newPosition) * arcRadius;
+            var x = cardWidth / 2 + Mathf.Cos(angleInRadians) * arcRadius;
+            var y = cardHeight / 2 + Mathf.Sin(angleInRadians) * arcRadius;
 
             minX = Mathf.Min(minX, x);
             minY = Mathf.Min(minY, y);
