@@ -148,7 +148,7 @@ public class EnemyVisual : MonoBehaviour
         // Steps run 0 to maxSteps - 1, so with 11 steps, step 3 gives 3 / 10 = 0.3; clamping to
         // maxSteps can still yield 11 / 10 = 1.1.
         if (maxSteps > 1)
-            return (float)Mathf.Clamp(curSteps, 0, maxSteps) / (maxSteps - 1f);
+            return Mathf.Clamp(curSteps, 0, maxSteps) / (maxSteps - 1f);
         // For zero or one step, any positive step maps to 1 and anything else to 0.
         return Mathf.Clamp01(curSteps);
     }

@@ -79,7 +79,7 @@ public class HandVisual : MonoBehaviour
     {
         if (_cardsInHand.Count > 0)
         {
-            _currentHandOffset = (float)(Slots.Children[0].transform.localPosition.x - Slots.Children[_cardsInHand.Count - 1].transform.localPosition.x) / 2;
+            _currentHandOffset = (Slots.Children[0].transform.localPosition.x - Slots.Children[_cardsInHand.Count - 1].transform.localPosition.x) / 2;
         }
         else
         {
@@ -165,7 +165,7 @@ public class HandVisual : MonoBehaviour
         cardLocation.VisualState = VisualStates.Transition;
         cardLocation.BringToFront();
 
-        IDHolder id = card.AddComponent(typeof(IDHolder)) as IDHolder;
+        IDHolder id = card.AddComponent<IDHolder>();
         id.UniqueID = UniqueID;
 
         var sequence = DOTween.Sequence();
@@ -234,7 +234,7 @@ public class HandVisual : MonoBehaviour
         foreach (var card in _cardsInHand)
         {
             DOTween.To(x => card.GetComponent<CardDissolve>().EffectFactor = x, 0f, 1f, shortAnimation ? 1f : 2f).OnComplete(() => 
-                Object.Destroy(card));;
+                Object.Destroy(card));
         }
         _cardsInHand.Clear();
     }

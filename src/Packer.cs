@@ -11,10 +11,10 @@ public static class Packer
         z = z < 0 ? 0 : 1 < z ? 1 : z;
         w = w < 0 ? 0 : 1 < w ? 1 : w;
         return
-            (int)(UnityEngine.Mathf.FloorToInt(w * 63) << 18) +
-            (int)(UnityEngine.Mathf.FloorToInt(z * 63) << 12) +
-            (int)(UnityEngine.Mathf.FloorToInt(y * 63) << 6) +
-            (int)(UnityEngine.Mathf.FloorToInt(x * 63));
+            (UnityEngine.Mathf.FloorToInt(w * 63) << 18) +
+            (UnityEngine.Mathf.FloorToInt(z * 63) << 12) +
+            (UnityEngine.Mathf.FloorToInt(y * 63) << 6) +
+            UnityEngine.Mathf.FloorToInt(x * 63);
     }
     
     public static float ToFloat(UnityEngine.Vector4 factor)
@@ -31,9 +31,9 @@ public static class Packer
         y = y < 0 ? 0 : 1 < y ? 1 : y;
         z = z < 0 ? 0 : 1 < z ? 1 : z;
         return
-            (int)(UnityEngine.Mathf.FloorToInt(z * 255) << 16) +
-            (int)(UnityEngine.Mathf.FloorToInt(y * 255) << 8) +
-            (int)(UnityEngine.Mathf.FloorToInt(x * 255));
+            (UnityEngine.Mathf.FloorToInt(z * 255) << 16) +
+            (UnityEngine.Mathf.FloorToInt(y * 255) << 8) +
+            UnityEngine.Mathf.FloorToInt(x * 255);
     }
     
     /// <summary>
@@ -44,7 +44,7 @@ public static class Packer
         x = x < 0 ? 0 : 1 < x ? 1 : x;
         y = y < 0 ? 0 : 1 < y ? 1 : y;
         return
-            (int)(UnityEngine.Mathf.FloorToInt(y * 4095) << 12) +
-            (int)(UnityEngine.Mathf.FloorToInt(x * 4095));
+            (UnityEngine.Mathf.FloorToInt(y * 4095) << 12) +
+            UnityEngine.Mathf.FloorToInt(x * 4095);
     }
 }

@@ -140,11 +140,11 @@ public class Player : MonoBehaviour, ICharacter, IIdentifiable
         // plays nothing, though the chant trigger has already fired.
         if (TargetUniqueID < 0)
         {
-            this.PlayASpellFromHand(CardLogic.CardsCreatedThisGame[SpellCardUniqueID], (ICharacter)null);
+            this.PlayASpellFromHand(CardLogic.CardsCreatedThisGame[SpellCardUniqueID], null);
         }
         else if (TargetUniqueID == this.ID)
         {
-            this.PlayASpellFromHand(CardLogic.CardsCreatedThisGame[SpellCardUniqueID], this as ICharacter);
+            this.PlayASpellFromHand(CardLogic.CardsCreatedThisGame[SpellCardUniqueID], this);
         }
     }
 

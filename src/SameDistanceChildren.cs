@@ -63,7 +63,7 @@ public class SameDistanceChildren : MonoBehaviour
     {
         // This is the angle in degrees between neighbouring cards. For example, width 128, spacing
         // 0.2 and radius 400 give atan(0.064), about 3.66°.
-        float angleBetweenCards = 180 / Mathf.PI * Mathf.Atan(cardWidth * cardSpacing / arcRadius);
+        float angleBetweenCards = Mathf.Rad2Deg * Mathf.Atan(cardWidth * cardSpacing / arcRadius);
         // Centres the fan on the compass angle. Card i sits at initialOffset + i × step, so the
         // middle card lands on angleOffset.
         var initialOffset = (int)angleOffset - 0.5f * angleBetweenCards * (numCards - 1);

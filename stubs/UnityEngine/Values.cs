@@ -118,6 +118,7 @@ namespace UnityEngine
     {
         public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
+        public const float Rad2Deg = 180f / MathF.PI;
 
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static float Round(float f) => MathF.Round(f);
